@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
 using Facebook.Unity;
+using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -25,6 +26,7 @@ static class scene
 		FB.reset();
 		BillingStore.reset();
 		SteamClient.reset();
+		PlayGamesPlatform.activated = false;
 		Social.signInAccepted = false;
 		Social.reported.Clear();
 		Social.localUser.authenticated = false;
