@@ -100,6 +100,7 @@ public class S1E5_crystal_panel : MonoBehaviour {
 			for(int i = 0; i < pb.transform.childCount;i++){
 
 				pb.transform.GetChild(i).GetComponent<Animator>().Play("blink_planet_target");
+			}
 				GameObject.Find("action_interface_close").GetComponent<BoxCollider2D>().enabled = false; 
 				GameObject.Find("S1E5_crystal_panel_slot_01").GetComponent<Animator>().enabled = false;
 				GameObject.Find("S1E5_crystal_panel_slot_01").GetComponent<BoxCollider2D>().enabled = false;
@@ -116,7 +117,6 @@ public class S1E5_crystal_panel : MonoBehaviour {
 				Invoke("setVictory", 2F);
 
 				engine.Instance.playSoundByID("sound_ok");
-			}
 
 
 		}
