@@ -44,6 +44,15 @@ static class scene
 		return game;
 	}
 
+	/// <summary>A new start on an Android phone, where the sign-in service answers as the test says.</summary>
+	public static engine android(bool signedIn = false, string dataPath = null)
+	{
+		engine game = begin(dataPath);
+		Application.platform = RuntimePlatform.Android;
+		Social.signInAccepted = signedIn;
+		return game;
+	}
+
 	public static GameObject make(string name, GameObject parent = null, float x = 0, float y = 0)
 	{
 		GameObject o = new GameObject(name);

@@ -31,15 +31,13 @@ public class services_tests
 		Assert.Equal(new[] { 1, 1, 1, 1, 1 }, game.epsD);
 
 		string data = Application.persistentDataPath;
-		game = scene.begin(data);
-		Application.platform = RuntimePlatform.Android;
+		game = scene.android(dataPath: data);
 		scene.run(0.1f);
 		Assert.Equal(new[] { 0, 0, 0, 0, 0 }, game.epsD);
 
 		string device = SystemInfo.deviceUniqueIdentifier;
 		saveEpisodes(null, null, "2" + device, "3another-device", "4" + device);
-		game = scene.begin(data);
-		Application.platform = RuntimePlatform.Android;
+		game = scene.android(dataPath: data);
 		scene.run(0.1f);
 		Assert.Equal(new[] { 0, 0, 1, 0, 1 }, game.epsD);
 	}
@@ -47,8 +45,7 @@ public class services_tests
 	[Fact]
 	public void an_unpaid_store_opens_nothing_and_a_bought_episode_opens_is_saved_and_logged()
 	{
-		engine game = scene.begin();
-		Application.platform = RuntimePlatform.Android;
+		engine game = scene.android();
 		GameObject[] locks = mainMenu();
 		scene.run(0.1f);
 		eps episodes = game.GetComponent<eps>();
@@ -72,8 +69,7 @@ public class services_tests
 		Assert.Equal(new[] { "1.99 USD " + product }, FB.purchases);
 
 		// at the next start the store's receipts are opened again
-		game = scene.begin(Application.persistentDataPath);
-		Application.platform = RuntimePlatform.Android;
+		game = scene.android(dataPath: Application.persistentDataPath);
 		File.Delete(Path.Combine(Application.persistentDataPath, "epsdata.gd"));
 		BillingStore.markBought(product);
 		scene.run(0.1f);
@@ -85,8 +81,7 @@ public class services_tests
 	[Fact]
 	public void a_bought_season_opens_every_episode()
 	{
-		engine game = scene.begin();
-		Application.platform = RuntimePlatform.Android;
+		engine game = scene.android();
 		scene.run(0.1f);
 		eps episodes = game.GetComponent<eps>();
 
@@ -124,9 +119,7 @@ public class services_tests
 		Assert.False(PlayGamesPlatform.activated);
 		Assert.False(game.notSocialFirstTime);
 
-		game = scene.begin(Application.persistentDataPath);
-		Application.platform = RuntimePlatform.Android;
-		Social.signInAccepted = true;
+		game = scene.android(signedIn: true, dataPath: Application.persistentDataPath);
 		mainMenu();
 		scene.run(0.1f);
 		Assert.True(PlayGamesPlatform.activated);
@@ -142,15 +135,12 @@ public class services_tests
 	[Fact]
 	public void a_refused_sign_in_is_not_asked_again_at_the_next_start()
 	{
-		engine game = scene.begin();
-		Application.platform = RuntimePlatform.Android;
+		engine game = scene.android();
 		scene.run(0.1f);
 		Assert.False(game.isSocialOn);
 		Assert.False(saveLoad.LoadOptions().isSocialOn);
 
-		game = scene.begin(Application.persistentDataPath);
-		Application.platform = RuntimePlatform.Android;
-		Social.signInAccepted = true;
+		game = scene.android(signedIn: true, dataPath: Application.persistentDataPath);
 		scene.run(0.1f);
 		Assert.False(game.isSocialOn);
 
@@ -162,8 +152,7 @@ public class services_tests
 	[Fact]
 	public void achievements_are_dropped_while_signed_out_and_reported_when_signed_in()
 	{
-		engine game = scene.begin();
-		Application.platform = RuntimePlatform.Android;
+		engine game = scene.android();
 		scene.run(0.1f);
 		socialServices social = game.GetComponent<socialServices>();
 

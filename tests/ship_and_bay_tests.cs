@@ -265,9 +265,7 @@ public class ship_and_bay_tests
 	[Fact]
 	public void infobase_tags_open_their_lists_one_button_at_a_time_and_the_accumulators_give_an_achievement()
 	{
-		engine game = scene.begin();
-		Application.platform = RuntimePlatform.Android;
-		Social.signInAccepted = true;
+		engine game = scene.android(signedIn: true);
 		S1E2_minigame_terminal terminal = shipTerminal();
 
 		scene.click("S1E1_minigame_infobase");
