@@ -39,8 +39,6 @@ namespace UnityEngine
 			}
 			return current + (target - current) / distance * maxDistanceDelta;
 		}
-
-		public override string ToString() { return "(" + x + ", " + y + ")"; }
 	}
 
 	public struct Vector3
@@ -83,8 +81,6 @@ namespace UnityEngine
 			float length = Distance(v, zero);
 			return length > 1e-5f ? v / length : zero;
 		}
-
-		public override string ToString() { return "(" + x + ", " + y + ", " + z + ")"; }
 	}
 
 	/// <summary>A rotation about the z axis, in degrees.</summary>
