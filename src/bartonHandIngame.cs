@@ -94,7 +94,7 @@ public class bartonHandIngame : MonoBehaviour
 
 		// For example, with 7 tasks the pages start at 0, 3 and 6, and the last page shows one
 		// line.
-		for(int i = taskStep; i < (taskStep + 3); i++)
+		for(int i = taskStep; i < (taskStep + 3) && i < bartonTasks.Length; i++)
 		{
 			if(bartonTasks[i] != null)
 			{

@@ -12,6 +12,12 @@ public class mainmenu : MonoBehaviour
 	public GameObject[] episodeLocks=new GameObject[5];
 	public GameObject signedInMark;
 
+	void Start()
+	{
+		refreshEps();
+		refreshOptions();
+	}
+
 	public void refreshEps()
 	{
 		for(int i=0; i<episodeLocks.Length; i++)

@@ -57,6 +57,7 @@ public class engine_tests
 		Assert.Equal(game.soundContainer.transform, once.transform.parent);
 		Assert.True(once.GetComponent<AudioSource>().isPlaying);
 		Assert.False(once.GetComponent<AudioSource>().loop);
+		Assert.Equal("sound_ok", once.GetComponent<AudioSource>().clip.name);
 		Assert.True(GameObject.Find("sound_sound_engine_loop").GetComponent<AudioSource>().loop);
 
 		scene.run(6, 0.5f);

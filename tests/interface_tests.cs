@@ -57,6 +57,7 @@ public class interface_tests
 		Assert.Equal(">abc defgh", screen.text);
 		// the prompt and g: a space starts the count again
 		Assert.Equal(2, scene.count("sound_terminal_key"));
+		Assert.Equal("terminal_key", GameObject.Find("sound_terminal_key").GetComponent<AudioSource>().clip.name);
 
 		string shown = screen.text;
 		scene.run(0.2f);

@@ -323,12 +323,13 @@ public class probe_and_medbay_tests
 		PlayerLoop.click(past);
 		Assert.Equal(new[] { "S1E5_ADA_CHANGE_past" }, scene.actions());
 
+		// no hover on a phone; on a desktop it lights the button
+		PlayerLoop.enter(past);
+		Assert.False(scene.playing(past.transform.GetChild(1).gameObject, "S1E5_warp_bt_fx_02"));
+		Application.platform = RuntimePlatform.LinuxPlayer;
 		PlayerLoop.enter(past);
 		Assert.True(scene.playing(past.transform.GetChild(1).gameObject, "S1E5_warp_bt_fx_02"));
 		PlayerLoop.exit(past);
-		Assert.True(scene.playing(past.transform.GetChild(1).gameObject, "S1E5_warp_bt_fx"));
-		Application.platform = RuntimePlatform.Android;
-		PlayerLoop.enter(past);
 		Assert.True(scene.playing(past.transform.GetChild(1).gameObject, "S1E5_warp_bt_fx"));
 	}
 

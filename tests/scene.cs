@@ -32,7 +32,7 @@ static class scene
 		Social.localUser.authenticated = false;
 		SceneManager.loadedScene = null;
 		Application.lastOpenedURL = null;
-		Application.platform = RuntimePlatform.LinuxPlayer;
+		Application.platform = RuntimePlatform.Android;
 		Application.persistentDataPath = dataPath ?? Directory.CreateTempSubdirectory().FullName;
 		character.Instance = null;
 		log = new StringWriter();
@@ -48,7 +48,6 @@ static class scene
 	public static engine android(bool signedIn = false, string dataPath = null)
 	{
 		engine game = begin(dataPath);
-		Application.platform = RuntimePlatform.Android;
 		Social.signInAccepted = signedIn;
 		return game;
 	}

@@ -24,22 +24,25 @@ public class services_tests
 	}
 
 	[Fact]
-	public void a_desktop_build_opens_all_episodes_and_android_only_those_saved_for_this_device()
+	public void android_opens_only_the_episodes_saved_for_this_device_shown_at_start_and_a_desktop_build_opens_all()
 	{
 		engine game = scene.begin();
 		scene.run(0.1f);
-		Assert.Equal(new[] { 1, 1, 1, 1, 1 }, game.epsD);
-
-		string data = Application.persistentDataPath;
-		game = scene.android(dataPath: data);
-		scene.run(0.1f);
 		Assert.Equal(new[] { 0, 0, 0, 0, 0 }, game.epsD);
 
+		string data = Application.persistentDataPath;
 		string device = SystemInfo.deviceUniqueIdentifier;
-		saveEpisodes(null, null, "2" + device, "3another-device", "4" + device);
-		game = scene.android(dataPath: data);
+		saveEpisodes(null, "1" + device, null, "3another-device", "4" + device);
+		game = scene.begin(data);
+		GameObject[] locks = mainMenu();
+		PlayerLoop.frame();
+		Assert.Equal(new[] { 0, 1, 0, 0, 1 }, game.epsD);
+		Assert.Equal(new[] { true, false, true, true, false }, System.Array.ConvertAll(locks, l => l.activeSelf));
+
+		game = scene.begin(data);
+		Application.platform = RuntimePlatform.LinuxPlayer;
 		scene.run(0.1f);
-		Assert.Equal(new[] { 0, 0, 1, 0, 1 }, game.epsD);
+		Assert.Equal(new[] { 1, 1, 1, 1, 1 }, game.epsD);
 	}
 
 	[Fact]
@@ -114,6 +117,7 @@ public class services_tests
 	public void android_signs_in_at_start_and_an_accepted_sign_in_is_stored_and_shown()
 	{
 		engine game = scene.begin();
+		Application.platform = RuntimePlatform.LinuxPlayer;
 		mainMenu();
 		scene.run(0.1f);
 		Assert.False(PlayGamesPlatform.activated);

@@ -443,6 +443,7 @@ public class ship_and_bay_tests
 		Assert.Equal(screen, box.transform.parent);
 		Assert.True(console.crane_points.transform.GetChild(3).position == box.transform.GetChild(0).position);
 		Assert.Equal(1, scene.count("sound_sound_container_drop"));
+		Assert.Equal("sound_container_drop", GameObject.Find("sound_sound_container_drop").GetComponent<AudioSource>().clip.name);
 
 		S1E3_minigame_bay_console_shake shake = scene.add<S1E3_minigame_bay_console_shake>("shake_event");
 		shake.cameraScriptShakeObj = console.gameObject;
@@ -631,6 +632,19 @@ public class ship_and_bay_tests
 		Assert.Equal("- Free the pipes with the bay crane", scene.text("row_0"));
 		Assert.Equal("- Pass the medbay test", scene.text("row_1"));
 		Assert.Equal(" ", scene.text("row_2"));
+		scene.click("switch");
+		Assert.Equal("- Repair the ship", scene.text("row_0"));
+
+		// all ten slots filled: the fourth page shows the tenth task alone
+		for (int i = 0; i < 10; i++)
+		{
+			game_interface.Instance.tasks[i] = tasks[i % 5];
+		}
+		scene.click("switch");
+		scene.click("switch");
+		scene.click("switch");
+		Assert.Equal("- Pass the medbay test", scene.text("row_0"));
+		Assert.Equal(" ", scene.text("row_1"));
 		scene.click("switch");
 		Assert.Equal("- Repair the ship", scene.text("row_0"));
 

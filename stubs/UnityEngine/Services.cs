@@ -61,7 +61,7 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
+		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static string lastOpenedURL;
 		static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "game");
 
