@@ -9,7 +9,7 @@ public class engine_tests
 	[Fact]
 	public void quest_rules_set_variables_give_achievements_and_load_scenes_and_unknown_actions_change_nothing()
 	{
-		engine game = scene.android(signedIn: true);
+		engine game = scene.begin(signedIn: true);
 		scene.run(0.1f);
 
 		game.checkAction("USE", "S1E4_terminal_order_ach");

@@ -128,7 +128,7 @@ public class medbay_and_nav_tests
 	[Fact]
 	public void the_test_grades_its_answers_from_F_to_A_and_A_marks_the_mind_healthy()
 	{
-		engine game = scene.android(signedIn: true);
+		engine game = scene.begin(signedIn: true);
 		medbay();
 		scene.click("S1E5_medbay_start_test");
 		Assert.True(shown("testing_screen"));
@@ -241,7 +241,7 @@ public class medbay_and_nav_tests
 	[InlineData(6, false)]
 	public void the_ship_turns_at_the_waypoints_to_the_target_and_leaving_slot_6_empty_is_a_great_victory(int orders, bool great)
 	{
-		engine game = scene.android(signedIn: true);
+		engine game = scene.begin(signedIn: true);
 		GameObject ship = navigationTest(-5);
 		string[] queue = { "leftFull", "rightFull", "leftSmall", "leftSmall", "leftSmall", "leftSmall" };
 		give(queue[..orders]);

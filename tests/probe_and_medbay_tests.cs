@@ -190,7 +190,7 @@ public class probe_and_medbay_tests
 	[Fact]
 	public void the_panels_open_through_their_quest_states_and_protocol_10_replaces_the_controls()
 	{
-		engine game = scene.android(signedIn: true);
+		engine game = scene.begin(signedIn: true);
 		game.globalQuestVariables[177] = 1;
 		probe(game);
 

@@ -19,15 +19,18 @@ static class scene
 {
 	static StringWriter log;
 
-	/// <summary>A new start; the stored data is kept only when its folder is given again.</summary>
-	public static engine begin(string dataPath = null)
+	/// <summary>
+	/// A new start on an Android phone, where the sign-in service answers as the test says; the
+	/// stored data is kept only when its folder is given again.
+	/// </summary>
+	public static engine begin(string dataPath = null, bool signedIn = false)
 	{
 		PlayerLoop.reset();
 		FB.reset();
 		BillingStore.reset();
 		SteamClient.reset();
 		PlayGamesPlatform.activated = false;
-		Social.signInAccepted = false;
+		Social.signInAccepted = signedIn;
 		Social.reported.Clear();
 		Social.localUser.authenticated = false;
 		SceneManager.loadedScene = null;
@@ -41,14 +44,6 @@ static class scene
 		make("Main Camera").AddComponent<Camera>();
 		engine game = make("engine").AddComponent<engine>();
 		make("interface").AddComponent<game_interface>();
-		return game;
-	}
-
-	/// <summary>A new start on an Android phone, where the sign-in service answers as the test says.</summary>
-	public static engine android(bool signedIn = false, string dataPath = null)
-	{
-		engine game = begin(dataPath);
-		Social.signInAccepted = signedIn;
 		return game;
 	}
 

@@ -48,7 +48,7 @@ public class services_tests
 	[Fact]
 	public void an_unpaid_store_opens_nothing_and_a_bought_episode_opens_is_saved_and_logged()
 	{
-		engine game = scene.android();
+		engine game = scene.begin();
 		GameObject[] locks = mainMenu();
 		scene.run(0.1f);
 		eps episodes = game.GetComponent<eps>();
@@ -72,7 +72,7 @@ public class services_tests
 		Assert.Equal(new[] { "1.99 USD " + product }, FB.purchases);
 
 		// at the next start the store's receipts are opened again
-		game = scene.android(dataPath: Application.persistentDataPath);
+		game = scene.begin(Application.persistentDataPath);
 		File.Delete(Path.Combine(Application.persistentDataPath, "epsdata.gd"));
 		BillingStore.markBought(product);
 		scene.run(0.1f);
@@ -84,7 +84,7 @@ public class services_tests
 	[Fact]
 	public void a_bought_season_opens_every_episode()
 	{
-		engine game = scene.android();
+		engine game = scene.begin();
 		scene.run(0.1f);
 		eps episodes = game.GetComponent<eps>();
 
@@ -123,7 +123,7 @@ public class services_tests
 		Assert.False(PlayGamesPlatform.activated);
 		Assert.False(game.notSocialFirstTime);
 
-		game = scene.android(signedIn: true, dataPath: Application.persistentDataPath);
+		game = scene.begin(Application.persistentDataPath, signedIn: true);
 		mainMenu();
 		scene.run(0.1f);
 		Assert.True(PlayGamesPlatform.activated);
@@ -139,12 +139,12 @@ public class services_tests
 	[Fact]
 	public void a_refused_sign_in_is_not_asked_again_at_the_next_start()
 	{
-		engine game = scene.android();
+		engine game = scene.begin();
 		scene.run(0.1f);
 		Assert.False(game.isSocialOn);
 		Assert.False(saveLoad.LoadOptions().isSocialOn);
 
-		game = scene.android(signedIn: true, dataPath: Application.persistentDataPath);
+		game = scene.begin(Application.persistentDataPath, signedIn: true);
 		scene.run(0.1f);
 		Assert.False(game.isSocialOn);
 
@@ -156,7 +156,7 @@ public class services_tests
 	[Fact]
 	public void achievements_are_dropped_while_signed_out_and_reported_when_signed_in()
 	{
-		engine game = scene.android();
+		engine game = scene.begin();
 		scene.run(0.1f);
 		socialServices social = game.GetComponent<socialServices>();
 

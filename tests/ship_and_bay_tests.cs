@@ -265,7 +265,7 @@ public class ship_and_bay_tests
 	[Fact]
 	public void infobase_tags_open_their_lists_one_button_at_a_time_and_the_accumulators_give_an_achievement()
 	{
-		engine game = scene.android(signedIn: true);
+		engine game = scene.begin(signedIn: true);
 		S1E2_minigame_terminal terminal = shipTerminal();
 
 		scene.click("S1E1_minigame_infobase");
