@@ -16,7 +16,7 @@ namespace UnityEngine
 				foreach (GameObject o in PlayerLoop.objects)
 				{
 					Camera c = o.GetComponent<Camera>();
-					if (c != null && !o.destroyed && o.activeInHierarchy)
+					if (c != null && o.activeInHierarchy)
 					{
 						return c;
 					}

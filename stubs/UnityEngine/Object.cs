@@ -9,7 +9,6 @@ namespace UnityEngine
 	public class Object
 	{
 		string objectName;
-		internal bool destroyed;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
 
@@ -38,6 +37,7 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
+		internal bool destroyed;
 
 		public Transform transform { get; private set; }
 		public bool activeSelf { get; private set; }
@@ -69,7 +69,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in components)
 			{
-				if (c is T found && !c.destroyed)
+				if (c is T found)
 				{
 					return found;
 				}
@@ -82,7 +82,7 @@ namespace UnityEngine
 			List<T> found = new List<T>();
 			foreach (Component c in components)
 			{
-				if (c is T one && !c.destroyed)
+				if (c is T one)
 				{
 					found.Add(one);
 				}
@@ -102,7 +102,7 @@ namespace UnityEngine
 		/// <summary>Finds active objects only, as Unity does.</summary>
 		public static GameObject Find(string name)
 		{
-			return PlayerLoop.objects.Find(o => o.name == name && !o.destroyed && o.activeInHierarchy);
+			return PlayerLoop.objects.Find(o => o.name == name && o.activeInHierarchy);
 		}
 
 		void attach(Component c)
@@ -120,7 +120,7 @@ namespace UnityEngine
 			result.transform.localScale = transform.localScale;
 			foreach (Component c in components)
 			{
-				if (c != transform && !c.destroyed)
+				if (c != transform)
 				{
 					result.attach(c.copy());
 				}

@@ -57,7 +57,7 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour b in running())
 			{
-				if (b.started && !b.destroyed)
+				if (b.started)
 				{
 					send(b, "Update");
 				}
@@ -154,7 +154,7 @@ namespace UnityEngine
 			List<MonoBehaviour> found = new List<MonoBehaviour>();
 			foreach (GameObject o in objects.ToArray())
 			{
-				if (!o.destroyed && o.activeInHierarchy)
+				if (o.activeInHierarchy)
 				{
 					foreach (MonoBehaviour b in o.GetComponents<MonoBehaviour>())
 					{
@@ -185,7 +185,6 @@ namespace UnityEngine
 		{
 			if (o is Component c)
 			{
-				c.destroyed = true;
 				c.gameObject.components.Remove(c);
 				timers.RemoveAll(t => t.target == c);
 				return;
