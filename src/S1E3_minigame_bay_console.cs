@@ -668,7 +668,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
         {
             return;
         }
-        if (buttonType == "hold" && !isHold)
+        if (buttonType == "hold" && !isHold && !objectFalling)
         {
             int tmp_obj = getNearCranePoint();
 
@@ -912,10 +912,10 @@ public class S1E3_minigame_bay_console : MonoBehaviour
             return -1;
         }
 
-        float abs = Vector2.Distance(crane.transform.position, crane_points.transform.GetChild(0).transform.position);
+        float abs = float.MaxValue;
         int nearestPoint = 0;
 
-        for (int i = 1; i < crane_points.transform.childCount; i++)
+        for (int i = 0; i < crane_points.transform.childCount; i++)
         {
             if (crane_points.transform.GetChild(i).gameObject.activeSelf && Vector2.Distance(crane.transform.position, crane_points.transform.GetChild(i).transform.position) < abs)
             {
@@ -924,8 +924,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
             }
         }
 
-        // Child 0 is the starting candidate even when it is inactive, so check that the winner is
-        // active.
+        // With no point active, child 0 stays the candidate, so check that the winner is active.
         if (!crane_points.transform.GetChild(nearestPoint).gameObject.activeSelf)
         {
             return -1;

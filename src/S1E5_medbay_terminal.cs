@@ -573,6 +573,7 @@ public class S1E5_medbay_terminal : MonoBehaviour
 		for (int i=0; i<txt.Length-1; i++) {
 			if (txt.Substring (i, 1) == "\n") {
 				symbolLine = 0;	
+				warp = false;
 			}
 			symbolLine++;	
 			if (symbolLine > 50) {

@@ -219,6 +219,9 @@ public class S1E5_nav_test : MonoBehaviour
 		defeat = false;
 		toPoint = false;
 		shipRotating = false;
+		toVictory = false;
+		rotateAmount = 0;
+		GameObject.Find ("action_interface_close").GetComponent<BoxCollider2D>().enabled = true;
 		// Orders stay queued after a reset, so the player can edit them and launch again.
 		currentPoint = 0;
 	}

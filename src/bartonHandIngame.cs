@@ -10,6 +10,7 @@ public class bartonHandIngame : MonoBehaviour
 		closing = false;
 		isVictory = false;
 		pressed = false;
+		selected = false;
 
 		game_interface.Instance.bartonHandisOn = true;
 		minigameType = engine.Instance.globalQuestVariables[108];
@@ -39,6 +40,8 @@ public class bartonHandIngame : MonoBehaviour
 		{
 			bartonButtons[i] = GameObject.Find("S1E3_hand_icon" + (i+1));
 			bartonButtons[i].transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = normSprite;
+			bartonButtons[i].transform.GetChild(0).GetComponent<SpriteRenderer>().flipX = false;
+			bartonButtons[i].transform.GetChild(0).GetComponent<SpriteRenderer>().flipY = false;
 			// Before any shuffle the map is the identity, so slot i holds button i.
 			slotButtons[i] = i;
 
@@ -210,11 +213,11 @@ public class bartonHandIngame : MonoBehaviour
 			// colours each icon by whether it is home.
 			for(int i = 0; i < 30; i++)
 			{
-				int first = Random.Range(0, 7);
+				int first = Random.Range(0, 8);
 				int second = -1;
 				while(second == -1)
 				{
-					second = Random.Range(0, 7);
+					second = Random.Range(0, 8);
 					if(second == first)
 					{
 						second = -1;

@@ -45,7 +45,14 @@ public static class saveLoad{
 		if (File.Exists(Application.persistentDataPath+"/options.gd")){
 			BinaryFormatter binForm=new BinaryFormatter();
 			FileStream file=File.Open(Application.persistentDataPath+"/options.gd",FileMode.Open);
-			res=(dataForOptions)binForm.Deserialize(file);	
+
+			try
+			{
+				res=(dataForOptions)binForm.Deserialize(file);	
+			}catch (System.Exception ){
+				Debug.Log("File corrupted!");
+			}
+
 			file.Close();	
 		}
 		return res;

@@ -34,7 +34,7 @@ public class soundManager : MonoBehaviour {
 					if(tmp_obj.GetComponent<randomizeSound>()==null)
 					{
 						//first time playing
-						int tmp_rand=Random.Range(0, tmp_audios.Length-1);					
+						int tmp_rand=Random.Range(0, tmp_audios.Length);					
 						
 						tmp_audios[tmp_rand].Play();
 						
@@ -130,7 +130,11 @@ public class soundManager : MonoBehaviour {
 		
 		if(GameObject.Find (sound_id)!=null)
 		{
-			GameObject.Find (sound_id).GetComponent<AudioSource>().Stop();
+			AudioSource[] tmp_audios=GameObject.Find (sound_id).GetComponents<AudioSource>();
+			for(int i=0;i<tmp_audios.Length;i++)
+			{
+				tmp_audios[i].Stop();
+			}
 		}
 	}
 	

@@ -94,6 +94,16 @@ public class engine_tests
 		game.playSoundByID("door");
 		Assert.Equal((second + 2) % 3, door.GetComponent<randomizeSound>().lastAudio);
 		Assert.Equal(0, scene.count("sound_door"));
+
+		// stopping stops the variant that plays, not only the first source; no source, no stop
+		if (door.GetComponent<randomizeSound>().lastAudio == 0)
+		{
+			game.playSoundByID("door");
+		}
+		game.stopSoundByID("door");
+		Assert.All(sources, source => Assert.False(source.isPlaying));
+		scene.make("hatch");
+		Assert.Null(Record.Exception(() => game.stopSoundByID("hatch")));
 	}
 
 	[Fact]

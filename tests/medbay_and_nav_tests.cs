@@ -283,5 +283,21 @@ public class medbay_and_nav_tests
 		Assert.Equal(0, ship.transform.position.x, 0.05f);
 		scene.run(2.5f, 0.05f);
 		Assert.True(ship.transform.position == new Vector3(-2, 0, 0));
+
+		// a crash past x 2.5 on the way to the target: the reset lets the next flight win
+		scene.begin();
+		ship = navigationTest(-5);
+		Transform asteroid = GameObject.Find("asti").transform;
+		asteroid.position = new Vector3(2.8f, 1, 0);
+		give("leftFull", "rightFull", "startEngine");
+		scene.run(22, 0.05f);
+		Assert.Equal("COLLISION\nTHE SHIP IS LOST", scene.text("S1E5_nav_test_crash"));
+		Assert.False(GameObject.Find("action_interface_close").GetComponent<BoxCollider2D>().enabled);
+		scene.run(2.5f, 0.05f);
+		Assert.True(GameObject.Find("action_interface_close").GetComponent<BoxCollider2D>().enabled);
+		asteroid.position = new Vector3(-5, 0, 0);
+		give("startEngine");
+		scene.run(29, 0.05f);
+		Assert.Equal("TARGET REACHED\nNAVIGATION TEST PASSED", scene.text("S1E5_nav_test_victory"));
 	}
 }

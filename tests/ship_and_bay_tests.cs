@@ -424,6 +424,10 @@ public class ship_and_bay_tests
 		Transform screen = console.warehouse_screens[1].transform;
 		toSecondScreen();
 		hold("down", 6);
+		// the broken first chain's point, nearer than the box's, is passed over
+		Transform chain = console.crane_points.transform.GetChild(0);
+		chain.gameObject.SetActive(false);
+		chain.position = console.crane.transform.position;
 		scene.click("hold");
 		scene.run(0.5f, 0.06f);
 		Assert.Equal(console.crane.transform, box.transform.parent);
@@ -431,6 +435,9 @@ public class ship_and_bay_tests
 		hold("up", 25);
 		Assert.True(box.transform.position.y > 0);
 		scene.click("drop");
+		// a hold while the box falls, with nothing in reach, leaves the landing as it was
+		scene.run(0.06f, 0.06f);
+		scene.click("hold");
 		bool shaken = false;
 		for (int i = 0; i < 40; i++)
 		{
@@ -573,6 +580,14 @@ public class ship_and_bay_tests
 		scene.run(1.6f);
 		Assert.Contains("S1E3_barton_hand_minigame_victory", scene.actions());
 		Assert.False(game_interface.Instance.bartonHandisOn);
+
+		// the eighth icon is shuffled too
+		bool moved = false;
+		for (int run = 0; run < 8 && !moved; run++)
+		{
+			moved = at(hand(scene.begin(), 0), 7) != 7;
+		}
+		Assert.True(moved);
 	}
 
 	[Fact]
