@@ -6,10 +6,10 @@ public class setCameraAspect : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		float screenWidth = (float)Camera.main.pixelWidth;
-		float screenHeight = (float)Camera.main.pixelHeight;
+		float screenWidth = Camera.main.pixelWidth;
+		float screenHeight = Camera.main.pixelHeight;
 		
-		float deviceAspectRatio = (float)screenWidth/(float)screenHeight;
+		float deviceAspectRatio = screenWidth/screenHeight;
 
 		if (deviceAspectRatio<1.7f)
 		{

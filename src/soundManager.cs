@@ -165,7 +165,7 @@ public class soundManager : MonoBehaviour {
 		{
 			float tmp_vol=engine.Instance.globalQuestVariables[119] ;//get music volume
 			
-			sound_obj.GetComponent<AudioSource>().volume=(float)tmp_vol/10.0f;
+			sound_obj.GetComponent<AudioSource>().volume=tmp_vol/10.0f;
 		}
 		
 		//save playing music in engine
