@@ -209,12 +209,10 @@ public class S1E2_minigame_ship : MonoBehaviour
 						oddy.GetComponent<Animator>().Play("char_use");
 					}
 					
-					Vector2 _pos2 = new Vector2(Mathf.Sin(0f),Mathf.Cos(0f))* Radius;
-					
 					Vector2 _cam=Vector2.MoveTowards(Camera.main.transform.position, new Vector2(0, 1.4f), _step);
 					Camera.main.transform.position=new Vector3(_cam.x, _cam.y, -10);
 					
-					Camera.main.transform.transform.eulerAngles=new Vector3(0,0,180-(Vector2.Distance(oddy.transform.position, movingTarget)/baseDistance*180));
+					Camera.main.transform.eulerAngles=new Vector3(0,0,180-(Vector2.Distance(oddy.transform.position, movingTarget)/baseDistance*180));
 					
 					// Snap to the target and land at angle 0, the top of the circle, which matches
 					// movingTarget (0, 2.8).

@@ -248,12 +248,12 @@ public class S1E2_minigame_terminal : MonoBehaviour
 		{
 			currentSpeed=0;
 			// A frame step can push past 0..1; the next Update clamps it.
-			currentTime+=0.005f;;
+			currentTime+=0.005f;
 		}
 		if (buttonType=="S1E2_terminal_frame_b")
 		{
 			currentSpeed=0;
-			currentTime-=0.005f;;
+			currentTime-=0.005f;
 		}
 		if (buttonType=="S1E2_terminal_ff")
 		{

@@ -17,13 +17,13 @@ public class S1E3_minigame_amelie_robe : MonoBehaviour {
 		if (engine.Instance.globalQuestVariables [120] == 1) {
 			return;
 		}
-		if (Vector2.Distance (base.transform.position, character.Instance.gameObject.transform.position) > distance && opened) {
+		if (Vector2.Distance (transform.position, character.Instance.gameObject.transform.position) > distance && opened) {
 			opened = false;
 			playCloseAnimation ();
 			Invoke ("checkDistance", 0.2f);
 			return;
 		}
-		if (Vector2.Distance (base.transform.position, character.Instance.gameObject.transform.position) <= distance && !opened) {
+		if (Vector2.Distance (transform.position, character.Instance.gameObject.transform.position) <= distance && !opened) {
 			opened = true;
 			// cnt counts approaches, not time spent near, because it rises only on a far-to-near
 			// change.

@@ -15,8 +15,6 @@ public class S1E5_ada_time : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		GameObject panel = GameObject.Find("buttons");
-
 	}
 	
 	// Update is called once per frame

@@ -63,7 +63,7 @@ public class S1E5_crystal_minigame : MonoBehaviour {
 
 		//отслеживание мыши
 		Vector2 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-		device.transform.position = new Vector2(pos.x, pos.y);
+		device.transform.position = pos;
 
 
 

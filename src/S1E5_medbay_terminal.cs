@@ -605,7 +605,7 @@ public class S1E5_medbay_terminal : MonoBehaviour
 			messageText += fakeScores;
 		}
 		
-		messageText = messageText + "\n" + @">";
+		messageText = messageText + "\n" + ">";
 		testInfo.GetComponent<terminal_cursor> ().setNewText (messageText);
 	}
 }

@@ -13,10 +13,6 @@ using System;
 /// </summary>
 public class socialServices : MonoBehaviour
 {
-	public socialServices()
-	{
-	}
-
 	/// <summary>
 	/// Activating the platform must come before auth() so that Social calls go to Google Play
 	/// Games.
@@ -115,9 +111,7 @@ public class socialServices : MonoBehaviour
 		GameObject obj=GameObject.Find("debug_text");
 		if(obj!=null)
 		{
-			string tt=obj.GetComponent<TextMesh>().text;
-			tt+="\n"+msg;
-			obj.GetComponent<TextMesh>().text=tt;
+			obj.GetComponent<TextMesh>().text+="\n"+msg;
 		}
 	}
 	

@@ -4,10 +4,6 @@ public class soundManager : MonoBehaviour {
 
 
 
-	public soundManager()
-	{
-	}
-	
 	/// <summary>
 	/// A scene object named after the sound plays its own sources in place; otherwise a new
 	/// one-shot object is created from the template and loaded from Resources/sounds.
