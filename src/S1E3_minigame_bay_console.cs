@@ -143,9 +143,9 @@ public class S1E3_minigame_bay_console : MonoBehaviour
             // nothing is falling.
             if (command_working == true && craneMoving == false && !objectFalling)
             {
-                // A broken second pipe (index 6 is PIPE_02) that is still gripped pins the crane,
-                // so every direction only shakes.
-                if (isHold && objectOnCrane == 6 && pipe_02_broken && pipe_02_holding)
+                // A broken second pipe that is still gripped pins the crane, so every direction
+                // only shakes.
+                if (isHold && objectOnCrane == PIPE_02 && pipe_02_broken && pipe_02_holding)
                 {
                     shakeCrane();
                     return;
@@ -180,7 +180,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
                     if (isHold == true && objectOnCrane == PIPE_01)
                     {
                         // Если сверху точки крепления цепей
-                        if (crane_points.transform.GetChild(0).gameObject.activeSelf || crane_points.transform.GetChild(1).gameObject.activeSelf)
+                        if (crane_points.transform.GetChild(CHAIN_01).gameObject.activeSelf || crane_points.transform.GetChild(CHAIN_02).gameObject.activeSelf)
                         {
                             shakeCrane();
                             if (!playHardSound)
@@ -192,10 +192,10 @@ public class S1E3_minigame_bay_console : MonoBehaviour
                         }
                     }
 
-                    // The second pipe cannot be pulled up while chain point 5 is still active.
+                    // The second pipe cannot be pulled up while the CHAIN_03 point is still active.
                     if (isHold == true && objectOnCrane == PIPE_02)
                     {
-                        if (crane_points.transform.GetChild(5).gameObject.activeSelf)
+                        if (crane_points.transform.GetChild(CHAIN_03).gameObject.activeSelf)
                         {
                             shakeCrane();
                             if (!playHardSound)
@@ -432,7 +432,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
                             }
                             if (objectOnCrane == PIPE_01)
                             {
-                                if (!crane_points.transform.GetChild(0).gameObject.activeSelf && !crane_points.transform.GetChild(1).gameObject.activeSelf)
+                                if (!crane_points.transform.GetChild(CHAIN_01).gameObject.activeSelf && !crane_points.transform.GetChild(CHAIN_02).gameObject.activeSelf)
                                 {
                                     GameObject.Find("pipe_01_Obj").transform.parent = crane.transform;
                                 }
@@ -520,7 +520,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
         if (objectOnCrane == CHAIN_01)
         {
             GameObject.Find("chain_01_Obj").SetActive(false);
-            crane_points.transform.GetChild(0).gameObject.SetActive(false);
+            crane_points.transform.GetChild(CHAIN_01).gameObject.SetActive(false);
             animations.transform.GetChild(0).gameObject.SetActive(true);
             engine.Instance.playSoundByID("sound_broken_grip");
             objectOnCrane = -1;
@@ -530,7 +530,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
         if (objectOnCrane == CHAIN_02)
         {
             GameObject.Find("chain_02_Obj").SetActive(false);
-            crane_points.transform.GetChild(1).gameObject.SetActive(false);
+            crane_points.transform.GetChild(CHAIN_02).gameObject.SetActive(false);
             animations.transform.GetChild(1).gameObject.SetActive(true);
             engine.Instance.playSoundByID("sound_broken_grip");
             objectOnCrane = -1;
@@ -539,13 +539,13 @@ public class S1E3_minigame_bay_console : MonoBehaviour
         }
         if (objectOnCrane == PIPE_01)
         {
-            // The first pipe is never released here; it breaks once and enables chain point 5,
+            // The first pipe is never released here; it breaks once and enables the CHAIN_03 point,
             // which then blocks lifting the second pipe.
             if (!pipe_01_broken)
             {
                 animations.transform.GetChild(2).gameObject.SetActive(true);
                 engine.Instance.playSoundByID("sound_broken_grip");
-                crane_points.transform.GetChild(5).gameObject.SetActive(true);
+                crane_points.transform.GetChild(CHAIN_03).gameObject.SetActive(true);
                 pipe_01_broken = true;
             }
         }
@@ -553,7 +553,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
         if (objectOnCrane == CHAIN_03)
         {
             GameObject.Find("chain_03_Obj").SetActive(false);
-            crane_points.transform.GetChild(5).gameObject.SetActive(false);
+            crane_points.transform.GetChild(CHAIN_03).gameObject.SetActive(false);
             animations.transform.GetChild(5).gameObject.SetActive(true);
             engine.Instance.playSoundByID("sound_broken_grip");
             objectOnCrane = -1;
@@ -565,7 +565,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
         {
             // The second pipe breaks only after chain 3 is gone; the crane is then pulled down
             // quickly (coefficient 25) to the broken end.
-            if (!pipe_02_broken && !crane_points.transform.GetChild(5).gameObject.activeSelf)
+            if (!pipe_02_broken && !crane_points.transform.GetChild(CHAIN_03).gameObject.activeSelf)
             {
                 animations.transform.GetChild(6).gameObject.SetActive(true);
                 engine.Instance.playSoundByID("sound_broken_grip");
@@ -599,7 +599,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
                 objectOnCrane = -1;
                 isHold = false;
                 pipe_02_holding = false;
-                crane_points.transform.GetChild(6).gameObject.SetActive(false);
+                crane_points.transform.GetChild(PIPE_02).gameObject.SetActive(false);
                 pipe02InPosition = true;
             }
 
@@ -617,7 +617,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
 
         if (objectOnCrane == BOX)
         {
-            // With dropBox set, the box smashes the pipe chain and enables point 7, which is the
+            // With dropBox set, the box smashes the pipe chain and enables the PIPE_03 point, the
             // pickup for pipe 3.
             if (dropBox)
             {
@@ -625,7 +625,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
                 GameObject.Find("pipe_02_Obj").GetComponent<Animator>().Play("S1E3_bay_pipe_chain_destroy");
                 objectOnCrane = -1;
                 isHold = false;
-                crane_points.transform.GetChild(7).gameObject.SetActive(true);
+                crane_points.transform.GetChild(PIPE_03).gameObject.SetActive(true);
             }
         }
         
@@ -729,7 +729,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
             crane.transform.GetChild(1).gameObject.GetComponent<Animator>().Play("S1E3_bay_crane_hand_opening");
             engine.Instance.playSoundByID("sound_telpher_drop");
             // Drops over a target spot go to dropToPoint instead of falling straight down.
-            if (objectOnCrane == TRIANGLE && crane_points.transform.GetChild(6).gameObject.activeSelf)
+            if (objectOnCrane == TRIANGLE && crane_points.transform.GetChild(PIPE_02).gameObject.activeSelf)
             {
                 if (crane.transform.position.x > 0.7f)
                 {
@@ -756,7 +756,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
             // The first pipe cannot be dropped while either of its chains still holds.
             if (objectOnCrane == PIPE_01)
             {
-                if (!crane_points.transform.GetChild(0).gameObject.activeSelf && !crane_points.transform.GetChild(1).gameObject.activeSelf)
+                if (!crane_points.transform.GetChild(CHAIN_01).gameObject.activeSelf && !crane_points.transform.GetChild(CHAIN_02).gameObject.activeSelf)
                 {
                     dropObject(objectOnCrane);
                 }
@@ -809,7 +809,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
         {
             crane_destination = new Vector2(1.0f, 0.1f);
             craneMoving = true;
-            crane_points.transform.GetChild(4).gameObject.SetActive(false);
+            crane_points.transform.GetChild(TRIANGLE).gameObject.SetActive(false);
             dropTriangle = true;
             // The lower floor lets the triangle settle lower on this spot; it is reset on landing.
             groundLevel = -1.3f;
@@ -818,7 +818,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
         {
             crane_destination = new Vector2(-0.65f, 0.9f);
             craneMoving = true;
-            crane_points.transform.GetChild(3).gameObject.SetActive(false);
+            crane_points.transform.GetChild(BOX).gameObject.SetActive(false);
             dropBox = true;
         }
     }
@@ -839,12 +839,12 @@ public class S1E3_minigame_bay_console : MonoBehaviour
             if (!secondPipeIsComing)
             {
                 crane_destination = new Vector2(1.3f, -0.001219109f);
-                crane_points.transform.GetChild(2).gameObject.SetActive(false);
+                crane_points.transform.GetChild(PIPE_01).gameObject.SetActive(false);
             }
             else
             {
                 crane_destination = new Vector2(1.624f, 0.924f);
-                crane_points.transform.GetChild(7).gameObject.SetActive(false);
+                crane_points.transform.GetChild(PIPE_03).gameObject.SetActive(false);
             }
         }
         else if (pipeToPlace && !pipeToPlaceAnimation)
@@ -882,7 +882,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
                 {
                     crane_destination = new Vector2(1.423f, 0.25f);
                     GameObject.Find("cliveland").GetComponent<Animator>().Play("S1E3_bay_oddy_goes_upper_01");
-                    crane_points.transform.GetChild(6).gameObject.SetActive(true);
+                    crane_points.transform.GetChild(PIPE_02).gameObject.SetActive(true);
 
                 }
                 else
