@@ -912,14 +912,14 @@ public class S1E3_minigame_bay_console : MonoBehaviour
             return -1;
         }
 
-        float abs = float.MaxValue;
+        float nearestDistance = float.MaxValue;
         int nearestPoint = 0;
 
         for (int i = 0; i < crane_points.transform.childCount; i++)
         {
-            if (crane_points.transform.GetChild(i).gameObject.activeSelf && Vector2.Distance(crane.transform.position, crane_points.transform.GetChild(i).transform.position) < abs)
+            if (crane_points.transform.GetChild(i).gameObject.activeSelf && Vector2.Distance(crane.transform.position, crane_points.transform.GetChild(i).transform.position) < nearestDistance)
             {
-                abs = Vector2.Distance(crane.transform.position, crane_points.transform.GetChild(i).transform.position);
+                nearestDistance = Vector2.Distance(crane.transform.position, crane_points.transform.GetChild(i).transform.position);
                 nearestPoint = i;
             }
         }
@@ -930,7 +930,7 @@ public class S1E3_minigame_bay_console : MonoBehaviour
             return -1;
         }
 
-        if (abs > 0.3f)
+        if (nearestDistance > 0.3f)
         {
             return -1;
         }

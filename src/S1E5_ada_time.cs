@@ -44,9 +44,9 @@ public class S1E5_ada_time : MonoBehaviour {
 		// Picks one of the first three children of the pool as a template.
 		int fxID = Random.Range(0,3);
 		
-		GameObject rule = fx_pool.transform.GetChild(fxID).gameObject;
+		GameObject template = fx_pool.transform.GetChild(fxID).gameObject;
 		
-		GameObject go = (GameObject)Instantiate (rule, rule.transform.position, rule.transform.rotation);
+		GameObject go = (GameObject)Instantiate (template, template.transform.position, template.transform.rotation);
 
 			go.transform.position = new Vector2(Random.Range(-5.0F,5.0F), Random.Range(-2.0F,2.0F));
 			go.GetComponent<Animator>().speed = Random.Range(0.2F,2.0F);

@@ -9,8 +9,8 @@ public class S1E5_medbay_terminal : MonoBehaviour
 	GameObject textPrintString;
 	GameObject enableHum;
 	GameObject disableHum;
-	GameObject enableAdd;
-	GameObject disableAdd;
+	GameObject enableMed;
+	GameObject disableMed;
 	GameObject disableLights;
 	GameObject crioStatus;
 	GameObject secretStatus;
@@ -49,8 +49,8 @@ public class S1E5_medbay_terminal : MonoBehaviour
 		disableHum = GameObject.Find ("S1E5_medbay_disable_hum");
 		
 		enableHum = GameObject.Find ("S1E5_medbay_enable_hum");
-		disableAdd = GameObject.Find ("S1E5_medbay_disable_med");
-		enableAdd = GameObject.Find ("S1E5_medbay_enable_med");
+		disableMed = GameObject.Find ("S1E5_medbay_disable_med");
+		enableMed = GameObject.Find ("S1E5_medbay_enable_med");
 		disableLights = GameObject.Find ("S1E5_medbay_disable_lights");
 		orderCrio = GameObject.Find ("S1E5_medbay_order_antifreeze");
 		orderCatFood = GameObject.Find ("S1E5_medbay_order_cat_food");
@@ -531,8 +531,8 @@ public class S1E5_medbay_terminal : MonoBehaviour
 	{
 		enableHum.SetActive (false);
 		disableHum.SetActive (false);
-		enableAdd.SetActive (false);
-		disableAdd.SetActive (false);
+		enableMed.SetActive (false);
+		disableMed.SetActive (false);
 			
 		if (engine.Instance.globalQuestVariables [228] == 0) {
 			disableHum.SetActive (true);
@@ -542,10 +542,10 @@ public class S1E5_medbay_terminal : MonoBehaviour
 		}
 
 		if (engine.Instance.globalQuestVariables [229] == 0) {
-			disableAdd.SetActive (true);
+			disableMed.SetActive (true);
 		}
 		if (engine.Instance.globalQuestVariables [229] == 1) {
-			enableAdd.SetActive (true);
+			enableMed.SetActive (true);
 		}
 	}
 	
@@ -568,25 +568,25 @@ public class S1E5_medbay_terminal : MonoBehaviour
 	string addLines (string txt)
 	{
 		int symbolLine = 0;
-		bool warp = false;
+		bool wrap = false;
 
 		for (int i=0; i<txt.Length-1; i++) {
 			if (txt.Substring (i, 1) == "\n") {
 				symbolLine = 0;	
-				warp = false;
+				wrap = false;
 			}
 			symbolLine++;	
 			if (symbolLine > 50) {
 				symbolLine = 0;
 				i++;
-				warp = true;
+				wrap = true;
 			}
-			if (warp) {
+			if (wrap) {
 				if (txt.Substring (i, 1) == " ") {
 					// Both strings have the same length, so the loop bound stays correct after the
 					// swap.
 					txt = txt.Substring (0, i) + "\n" + txt.Substring (i + 1, txt.Length - i - 1);
-					warp = false;
+					wrap = false;
 				}
 			}
 		}	

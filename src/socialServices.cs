@@ -181,93 +181,93 @@ public class socialServices : MonoBehaviour
 	//give gpg achivement
 	void gpgsUnlockAchiement(int ID)
 	{
-		string[] packts=new string[120];
+		string[] achievementIds=new string[120];
 		
-		int _d=0;
+		int count=0;
 		
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_1";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_2";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_3";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_4";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_5";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_6";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_7";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_8";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_9";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_10";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_11";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_12";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_13";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_14";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_15";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_16";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_17";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_18";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_19";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_20";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_21";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_22";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_23";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_24";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_25";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_26";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_27";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_28";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_29";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_30";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_31";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_32";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_33";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_34";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_35";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_36";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_37";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_38";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_39";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_40";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_41";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_42";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_43";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_44";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_45";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_46";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_47";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_48";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_49";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_50";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_51";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_52";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_53";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_54";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_55";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_56";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_57";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_58";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_59";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_60";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_61";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_62";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_63";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_64";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_65";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_66";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_67";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_68";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_69";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_70";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_71";
-		packts[_d++]="YOUR_ACHIEVEMENT_ID_72";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_1";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_2";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_3";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_4";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_5";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_6";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_7";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_8";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_9";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_10";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_11";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_12";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_13";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_14";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_15";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_16";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_17";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_18";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_19";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_20";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_21";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_22";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_23";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_24";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_25";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_26";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_27";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_28";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_29";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_30";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_31";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_32";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_33";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_34";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_35";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_36";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_37";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_38";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_39";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_40";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_41";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_42";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_43";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_44";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_45";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_46";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_47";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_48";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_49";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_50";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_51";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_52";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_53";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_54";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_55";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_56";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_57";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_58";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_59";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_60";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_61";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_62";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_63";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_64";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_65";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_66";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_67";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_68";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_69";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_70";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_71";
+		achievementIds[count++]="YOUR_ACHIEVEMENT_ID_72";
 
 		
 		// ID is a zero-based index into the table above, so ID 0 unlocks the first entry; slots
 		// filled past the listed entries stay null and are skipped below.
-		string achiement=packts[ID];
+		string achievementId=achievementIds[ID];
 		
-		if(achiement!=null)
+		if(achievementId!=null)
 		{
 			// Reporting 100 progress unlocks the achievement outright; the result callback is
 			// ignored.
-			Social.ReportProgress(achiement, 100, (bool success) => {
+			Social.ReportProgress(achievementId, 100, (bool success) => {
 			});
 		}
 		

@@ -51,12 +51,12 @@ public class soundManager : MonoBehaviour {
 						bool goodAudio=false;
 						int tmp_rand=0;
 						
-						int _t=0;
+						int tries=0;
 						// Picks a variant different from the last one, giving up after 100 tries;
 						// with a single source no different index exists.
-						while(!goodAudio && _t<100)
+						while(!goodAudio && tries<100)
 						{
-							_t++;
+							tries++;
 							
 							tmp_rand=Random.Range(0, tmp_audios.Length);
 							
