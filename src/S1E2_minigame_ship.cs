@@ -256,7 +256,7 @@ public class S1E2_minigame_ship : MonoBehaviour
 		engine.Instance.globalQuestVariables[62]=0;
 		engine.Instance.globalQuestVariables[60]=0;
 		inJump=true;
-		movingTarget=new Vector2(0f,2.8f);
+		movingTarget=new Vector2(0f,Radius);
 		oddy.GetComponent<Animator>().Play("char_fly");
 		// The start distance is the denominator for jump progress, so it must be captured before
 		// moving.
