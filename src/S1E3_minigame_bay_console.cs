@@ -924,12 +924,6 @@ public class S1E3_minigame_bay_console : MonoBehaviour
             }
         }
 
-        // With no point active, child 0 stays the candidate, so check that the winner is active.
-        if (!crane_points.transform.GetChild(nearestPoint).gameObject.activeSelf)
-        {
-            return -1;
-        }
-
         if (nearestDistance > 0.3f)
         {
             return -1;
